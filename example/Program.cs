@@ -148,7 +148,7 @@ public static class Program
         }
         else
         {
-            GameManagerObject(index);
+            GameManagerObject();
         }
         if (index == 1)
         {
@@ -197,7 +197,7 @@ public static class Program
     /// The object tagged "GameManager" with the game screen, the shop and the result panels, as
     /// scenes 1, 2 and 3 hold it.
     /// </summary>
-    static void GameManagerObject(int index)
+    static void GameManagerObject()
     {
         GameObject ui = Make("UI_Game", scene, 0f, 0f);
         GameObject shop = Make("UI_Shop", scene, 0f, 0f);
@@ -245,7 +245,8 @@ public static class Program
                 else
                 {
                     template.AddComponent<FurnitureObj>().costs = 10 * i;
-                    template.layer = ThingsLayer;
+                    // The first two pieces of furniture are a cat bed and a scratch post.
+                    template.layer = s == 2 && i == 1 ? SleepLayer : s == 2 && i == 2 ? ScratchLayer : ThingsLayer;
                     template.GetComponent<BoxCollider2D>().isTrigger = true;
                 }
             }
@@ -300,8 +301,8 @@ public static class Program
     }
 
     /// <summary>
-    /// Scene 1: the player, a cat, a sofa with an override for that cat, a bed, a scratch post and
-    /// the bin.
+    /// Scene 1: the player, a cat, a sofa with an override for that cat on the cat's way to the
+    /// player, a bed, a scratch post and the bin beside the player.
     /// </summary>
     static void Cafe()
     {
@@ -310,7 +311,7 @@ public static class Program
         buttons["Love"] = cat.GiveLove;
         buttons["Follow"] = cat.FollowHuman;
 
-        GameObject sofa = Thing("Sofa", scene, 6f, 4f, 3f, 2f, false);
+        GameObject sofa = Thing("Sofa", scene, -4f, -2.5f, 3f, 2f, false);
         sofa.layer = ThingsLayer;
         sofa.GetComponent<BoxCollider2D>().isTrigger = true;
         sofa.AddComponent<Animator>();
@@ -322,8 +323,8 @@ public static class Program
         Thing("Bed", scene, -15f, 6f, 3f, 2f, false).layer = SleepLayer;
         Thing("ScratchPost", scene, -15f, -6f, 1f, 3f, false).layer = ScratchLayer;
 
-        Mülleimer bin = Thing("Bin", scene, 12f, -6f, 1f, 1f, false).AddComponent<Mülleimer>();
-        bin.collisionLayer = (1 << LayerMask.NameToLayer("Cat")) | (1 << ThingsLayer);
+        Mülleimer bin = Thing("Bin", scene, 1.5f, -5f, 1f, 1f, false).AddComponent<Mülleimer>();
+        bin.collisionLayer = (1 << LayerMask.NameToLayer("Cat")) | (1 << ThingsLayer) | (1 << SleepLayer) | (1 << ScratchLayer);
         buttons["Bin"] = () => bin.gameObject.SetActive(true);
     }
 

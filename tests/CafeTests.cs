@@ -27,20 +27,28 @@ public class CafeTests
         Assert.True(walked);
     }
 
+    /// <summary>
+    /// The cat stands still on the place, so its probes start inside it.
+    /// </summary>
+    static Animator StillCatOn(string place)
+    {
+        Cat_Movement cat = Mimi();
+        cat.movementSpeedMax = 0f;
+        Game.Find(place).transform.position = cat.transform.position;
+        Game.Run(0.04f);
+        return cat.GetComponent<Animator>();
+    }
+
     [Fact]
     public void CatSleepsInTheBedThenRestsForWaitForScratchRate()
     {
-        Cat_Movement cat = Mimi();
-        Animator anim = cat.GetComponent<Animator>();
-        cat.movementSpeedMax = 0f;
-        Game.Find("Bed").transform.position = cat.transform.position;
-        Game.Run(0.04f);
+        Animator anim = StillCatOn("Bed");
         Assert.True(anim.GetBool("Sleep"));
         Game.Run(5.8f);
         Assert.True(anim.GetBool("Sleep"));
         Game.Run(0.4f);
         Assert.False(anim.GetBool("Sleep"));
-        Game.Run(cat.waitForScratchRate - 0.5f);
+        Game.Run(anim.GetComponent<Cat_Movement>().waitForScratchRate - 0.5f);
         Assert.False(anim.GetBool("Sleep"));
         Game.Run(1f);
         Assert.True(anim.GetBool("Sleep"));
@@ -49,11 +57,7 @@ public class CafeTests
     [Fact]
     public void CatScratchesThePost()
     {
-        Cat_Movement cat = Mimi();
-        Animator anim = cat.GetComponent<Animator>();
-        cat.movementSpeedMax = 0f;
-        Game.Find("ScratchPost").transform.position = cat.transform.position;
-        Game.Run(0.04f);
+        Animator anim = StillCatOn("ScratchPost");
         Assert.True(anim.GetBool("Sratch"));
         Assert.True(anim.GetBool("Scratch"));
         Assert.False(anim.GetBool("Sleep"));
