@@ -216,7 +216,7 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None, A, D, S, W, Space, Return, Escape, LeftArrow, RightArrow, UpArrow, DownArrow, Mouse0, Mouse1
+        A, D, Space, Return, LeftArrow, RightArrow, Mouse0, Mouse1
     }
 
     /// <summary>
