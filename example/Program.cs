@@ -381,6 +381,7 @@ public static class Program
         manager.star = Make("Star", scene, -7.5f, 8f);
         manager.starPartikel = Make("StarParticles", manager.star.transform, -7.5f, 8f);
 
+        GameObject splash = Make("Splash", prefabs, 0f, 0f);
         string[] tools = { "Hand", "Sponge" };
         for (int i = 0; i < 2; i++)
         {
@@ -394,7 +395,7 @@ public static class Program
             gegenstand.miniManager = manager;
             gegenstand.goodArePE = Make("GoodEffect", tool.transform, tool.transform.position.x, -6f);
             gegenstand.bestArePE = Make("BestEffect", tool.transform, tool.transform.position.x, -6f);
-            gegenstand.bestAreaOneShotPE = Make("Splash", prefabs, 0f, 0f);
+            gegenstand.bestAreaOneShotPE = splash;
             gegenstand.sprite = tool.GetComponent<SpriteRenderer>();
         }
     }

@@ -37,12 +37,13 @@ namespace UnityEngine
             // A coroutine of a destroyed or inactive object stops.
             foreach ((MonoBehaviour, IEnumerator, float) routine in routines.ToArray())
             {
-                if (!Alive(routine.Item1) || Time.time >= routine.Item3 - 0.0001f)
+                if (!Alive(routine.Item1))
                 {
                     routines.Remove(routine);
                 }
-                if (Alive(routine.Item1) && Time.time >= routine.Item3 - 0.0001f)
+                else if (Time.time >= routine.Item3 - 0.0001f)
                 {
+                    routines.Remove(routine);
                     Resume(routine.Item1, routine.Item2);
                 }
             }
@@ -267,11 +268,15 @@ namespace UnityEngine
         public static float GetAxis(string axisName)
         {
             float value = 0f;
-            if (axisName == "Horizontal" && (GetKey(KeyCode.A) || GetKey(KeyCode.LeftArrow)))
+            if (axisName != "Horizontal")
+            {
+                return value;
+            }
+            if (GetKey(KeyCode.A) || GetKey(KeyCode.LeftArrow))
             {
                 value -= 1f;
             }
-            if (axisName == "Horizontal" && (GetKey(KeyCode.D) || GetKey(KeyCode.RightArrow)))
+            if (GetKey(KeyCode.D) || GetKey(KeyCode.RightArrow))
             {
                 value += 1f;
             }
