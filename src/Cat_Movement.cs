@@ -204,6 +204,13 @@ public class Cat_Movement : MonoBehaviour
         followHuman = true;
     }
 
+    private void OnEnable()
+    {
+        // Hiding the cat, as furniture does, stops a running ShowEmoji, so a cat shown again is
+        // not left frozen.
+        showEmote = false;
+    }
+
     /// <summary>
     /// Setting showEmote freezes Update for howLong seconds. destroyEmote, if given, is removed at
     /// the end.
@@ -226,6 +233,7 @@ public class Cat_Movement : MonoBehaviour
     {
         if (vertical == 0 && horizontal == 0)
         {
+            SetEverythingOff();
             anim.SetBool("WalkNone", true);
             return;
         }

@@ -120,6 +120,7 @@ public class Kunde_Movement : MonoBehaviour
     {
         if (vertical == 0 && horizontal == 0)
         {
+            SetEverythingOff();
             anim.SetBool("WalkNone", true);
             return;
         }

@@ -151,6 +151,7 @@ public class Minigame_Gegenstände : MonoBehaviour
                     {
                         spriteR.color = Color.green;
                         goodArea = true;
+                        bestArea = false;
                         break;
                     }
                     else

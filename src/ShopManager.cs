@@ -15,7 +15,7 @@ public class ShopManager : MonoBehaviour
     public GameObject[] shopBtns;
     /// <summary>
     /// Index of the last entry on the current page. The page covers this index and the five before
-    /// it.
+    /// it, or as many as there are.
     /// </summary>
     private int whichBundleActive;
     [Header("Items")]
@@ -175,7 +175,7 @@ public class ShopManager : MonoBehaviour
         }
         activeItemsUI.Clear();
 
-        for (int i = whichBundleActive - 5; i <= whichBundleActive; i++)
+        for (int i = Mathf.Max(whichBundleActive - 5, 0); i <= whichBundleActive; i++)
         {
             // Destroyed UI entries compare equal to null in Unity and are left off the page.
             if (allItemsUI[i] != null)
@@ -198,10 +198,11 @@ public class ShopManager : MonoBehaviour
         gm.EnableOneMenu("UI_Game");
         gm.DisableAllMenus();
         // The page entry is matched to its template by name, which GetEverything copied from the
-        // template. With duplicate names the first template wins.
+        // template. With duplicate names the first template wins. A template that costs more than
+        // money is not bought.
         for (int i = 0; i < allItems.Count; i++)
         {
-            if (allItems[i].name == activeItemsUI[whichItem].name)
+            if (allItems[i].name == activeItemsUI[whichItem].name && money >= allItems[i].GetComponent<FurnitureObj>().costs)
             {
                 GameObject newItem = Instantiate(allItems[i], new Vector2(14, 15), Quaternion.identity);
                 // A clone keeps its template's active state, so the copy is switched on
@@ -246,7 +247,7 @@ public class ShopManager : MonoBehaviour
         }
         activeFurnituresUI.Clear();
 
-        for (int i = whichBundleActive - 5; i <= whichBundleActive; i++)
+        for (int i = Mathf.Max(whichBundleActive - 5, 0); i <= whichBundleActive; i++)
         {
             if (allFurnituresUI[i] != null)
             {
@@ -270,7 +271,7 @@ public class ShopManager : MonoBehaviour
         gm.DisableAllMenus();
         for (int i = 0; i < allFurnitures.Count; i++)
         {
-            if (allFurnitures[i].name == activeFurnituresUI[whichItem].name)
+            if (allFurnitures[i].name == activeFurnituresUI[whichItem].name && money >= allFurnitures[i].GetComponent<FurnitureObj>().costs)
             {
                 GameObject newItem = Instantiate(allFurnitures[i], new Vector2(14, 15), Quaternion.identity);
                 newItem.SetActive(true);
@@ -309,7 +310,7 @@ public class ShopManager : MonoBehaviour
         }
         activeCatsUI.Clear();
 
-        for (int i = whichBundleActive - 5; i <= whichBundleActive; i++)
+        for (int i = Mathf.Max(whichBundleActive - 5, 0); i <= whichBundleActive; i++)
         {
             if (allCatsUI[i] != null)
             {
@@ -330,7 +331,7 @@ public class ShopManager : MonoBehaviour
         gm.DisableAllMenus();
         for (int i = 0; i < allCats.Count; i++)
         {
-            if (allCats[i].name == activeCatsUI[whichItem].name)
+            if (allCats[i].name == activeCatsUI[whichItem].name && money >= allCats[i].GetComponent<Cat_Movement>().costs)
             {
                 // Cats appear at a fixed point and are not moved with ChangePosition. Their price
                 // comes from Cat_Movement instead of FurnitureObj.
@@ -369,7 +370,7 @@ public class ShopManager : MonoBehaviour
         }
         activeIngredientsUI.Clear();
 
-        for (int i = whichBundleActive - 5; i <= whichBundleActive; i++)
+        for (int i = Mathf.Max(whichBundleActive - 5, 0); i <= whichBundleActive; i++)
         {
             if (allIngredientsUI[i] != null)
             {
@@ -416,7 +417,7 @@ public class ShopManager : MonoBehaviour
         gm.DisableAllMenus();
         for (int i = 0; i < allIngredients.Count; i++)
         {
-            if (allIngredients[i].name == activeIngredientsUI[whichItem].name)
+            if (allIngredients[i].name == activeIngredientsUI[whichItem].name && money >= allIngredients[i].GetComponent<FurnitureObj>().costs)
             {
                 GameObject newItem = Instantiate(allIngredients[i], new Vector2(14, 15), Quaternion.identity);
                 newItem.SetActive(true);

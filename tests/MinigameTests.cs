@@ -117,7 +117,7 @@ public class MinigameTests
     }
 
     [Fact]
-    public void ToolClickOverANeutralAreaCosts10HealthOnce()
+    public void ToolClickCosts10OnANeutralAreaOnceAndGives10OnTheGoodAreaAfterTheBest()
     {
         Game.Load(3);
         Game.Run(0.02f);
@@ -130,5 +130,16 @@ public class MinigameTests
         Game.Run(0.1f);
         Input.Release(KeyCode.Mouse0);
         Assert.Equal(15f, manager.health);
+
+        // The body lies under the back, so it is taken away to leave the good area alone.
+        Game.Find("Body").SetActive(false);
+        Input.mousePosition = Game.Find("Head").transform.position;
+        Game.Run(0.04f);
+        Input.mousePosition = Game.Find("Back").transform.position;
+        Game.Run(0.04f);
+        Input.Press(KeyCode.Mouse0);
+        Game.Run(0.04f);
+        Input.Release(KeyCode.Mouse0);
+        Assert.Equal(25f, manager.health);
     }
 }

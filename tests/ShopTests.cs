@@ -93,6 +93,48 @@ public class ShopTests
     }
 
     [Fact]
+    public void ShopsWithFewerThanSixEntriesShowThemAll()
+    {
+        Game.Load(1);
+        string[] shops = { "Cats", "Items", "Furniture", "Ingredients" };
+        foreach (string shop in shops)
+        {
+            // Only three templates of each kind: the other entries leave the shop before Start.
+            List<Transform> entries = Page(shop + "UI");
+            for (int i = 3; i < entries.Count; i++)
+            {
+                entries[i].SetParent(Game.Find("Prefabs").transform);
+            }
+        }
+        Game.Run(0.02f);
+        foreach (string shop in shops)
+        {
+            Game.Button(shop);
+            Assert.Equal(3, Page(shop + "UI").Count);
+            Assert.Equal("30", Game.Find("Buy2").GetComponentInChildren<Text>().text);
+        }
+    }
+
+    [Fact]
+    public void NothingIsBoughtThatCostsMoreThanTheBalance()
+    {
+        Game.Load(1);
+        Game.Run(0.02f);
+        ShopManager shop = Game.Find<ShopManager>("GameManager");
+        Game.Button("Cats");
+        Game.Button("Buy5");
+        Assert.Equal(40, shop.money);
+        foreach (string kind in new string[] { "Cats", "Items", "Furniture", "Ingredients" })
+        {
+            Game.Button(kind);
+            Game.Button("Buy4");
+            Assert.Null(Game.Find(kind + " 5(Clone)"));
+        }
+        Assert.Equal(40, shop.money);
+        Assert.All(shop.moneyTxt, label => Assert.Equal("40", label.text));
+    }
+
+    [Fact]
     public void BoughtFurnitureFollowsTheMouseUntilALeftClick()
     {
         Game.Load(1);
