@@ -25,7 +25,7 @@ public class Cat_Movement : MonoBehaviour
     private float minZeit = 5f;
     private float maxZeit = 10f;
     public float waitForScratchRate = 10f;
-    private float sratchDir = 0.5f;
+    private float scratchDistance = 0.5f;
 
     private Vector2 nextPos;
     private Animator anim;
@@ -156,8 +156,8 @@ public class Cat_Movement : MonoBehaviour
             return;
         }
         Debug.DrawRay(transform.position, nextPos.normalized * 0.1f, Color.green);
-        // The sleep probe reaches 0.1 units and the scratch probe reaches sratchDir (0.5). Both
-        // can hit in the same frame.
+        // The sleep probe reaches 0.1 units and the scratch probe reaches scratchDistance
+        // (0.5). Both can hit in the same frame.
         RaycastHit2D hit = Physics2D.Raycast(transform.position, nextPos.normalized, 0.1f, sleepLayer);
         if (hit.collider != null)
         {
@@ -168,8 +168,8 @@ public class Cat_Movement : MonoBehaviour
             scratched = true;
         }
 
-        Debug.DrawRay(transform.position, nextPos.normalized * sratchDir, Color.black);
-        RaycastHit2D hit2 = Physics2D.Raycast(transform.position, nextPos.normalized, sratchDir, scratchLayer);
+        Debug.DrawRay(transform.position, nextPos.normalized * scratchDistance, Color.black);
+        RaycastHit2D hit2 = Physics2D.Raycast(transform.position, nextPos.normalized, scratchDistance, scratchLayer);
         if (hit2.collider != null)
         {
             rb.velocity = Vector2.zero;
