@@ -37,7 +37,7 @@ public class Minigame_Movement : MonoBehaviour
         sprite = GetComponent<SpriteRenderer>();
         gm = GameObject.FindGameObjectWithTag("GameManager").GetComponent<GameManager>();
         shopManager = GameObject.FindGameObjectWithTag("GameManager").GetComponent<ShopManager>();
-        gm.scoreTxtMiniGame1.text = score.ToString(); ;
+        gm.scoreTxtMiniGame1.text = score.ToString();
     }
 
     // Update is called once per frame
